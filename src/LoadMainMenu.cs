@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Button that returns to the main menu through LevelManager.
+/// </summary>
+[RequireComponent(typeof(Button))]
+public class LoadMainMenu : MonoBehaviour
+{
+    [SerializeField]
+    private Button _button;
+
+    private LevelManager _levelManager;
+
+    /// <summary>
+    /// LevelManager must already exist at this point. No listener is removed on disable, so
+    /// enabling the object again adds another one.
+    /// </summary>
+    private void OnEnable()
+    {
+        InitializeSerializedFields();
+
+        _levelManager = LevelManager.Instance;
+
+        if (_button != null)
+        {
+            _button.onClick.AddListener(OnButtonCliked);
+        }
+    }
+
+    private void InitializeSerializedFields()
+    {
+        if (_button == null)
+        {
+            _button = GetComponent<Button>();
+        }
+    }
+
+    private void OnButtonCliked()
+    {
+        _levelManager.LoadMainMenu();
+    }
+}
