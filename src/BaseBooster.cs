@@ -1,6 +1,5 @@
 using System;
 using JetBrains.Annotations;
-using VelraVel.Common.Runtime.Interfaces;
 using VelraVel.Common.Runtime.Utils;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using VelraVel.Common.Runtime.Attributes;
-using VelraVel.Common.Runtime.Extensions;
 using UnityEngine;
 
 /// <summary>

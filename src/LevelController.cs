@@ -168,8 +168,9 @@ public class LevelController : ScreenController
         _levelManager.CompleteLevel();
 
         CurrentTime = args.CurrentTime;
-        // The shown best is the lower of the stored best and this run's time.
-        BestTime = Mathf.Min(args.BestTime, CurrentTime);
+        // The shown best is the lower of the stored best and this run's time; with no stored best
+        // (a first finish) it is this run's time.
+        BestTime = args.IsFirstTime ? CurrentTime : Mathf.Min(args.BestTime, CurrentTime);
         ShowScreen(ScreenIndex.GameOver);
 
         if (_statScreen != null)

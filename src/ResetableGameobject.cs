@@ -12,6 +12,16 @@ public class ResetableGameobject : MonoBehaviour
     [SerializeField] [HideInInspector]
     private List<TransformRigibodyConfigs> _tranformRigibodyConfigs = new List<TransformRigibodyConfigs>();
 
+    private void Awake()
+    {
+        // Takes the snapshot when the object wakes, unless one was saved.
+        if (_tranformRigibodyConfigs.Count == 0)
+        {
+            _transform = transform;
+            SaveTransformBreadthFirst(_transform);
+        }
+    }
+
     public void ResetGameobject()
     {
         // Restoring pairs each saved entry with a transform by breadth-first position, so the

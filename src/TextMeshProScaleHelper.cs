@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using VelraVel.Common.Runtime.Extensions;
 using TMPro;
 using UnityEngine;
 

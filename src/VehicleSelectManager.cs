@@ -110,6 +110,7 @@ public class VehicleSelectManager : SingletonMonoBehaviour<VehicleSelectManager>
         _selectedItem.Unlock();
         _storeAnalytics.LogPurchaseCurrencyCostResult(SelectedItem.UniqueId, _selectedItem.Cost, true);
         _lastUnlockedItem = _selectedItem;
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("selectedskin", _selectedItem.UniqueId);
 
         if (OnSkinSelected != null)
         {
@@ -154,6 +155,7 @@ public class VehicleSelectManager : SingletonMonoBehaviour<VehicleSelectManager>
         if (!_selectedItem.Locked)
         {
             _lastUnlockedItem = skin;
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("selectedskin", skin.UniqueId);
         }
 
         // Without a vehicle material the selection still changes but no selection event fires.

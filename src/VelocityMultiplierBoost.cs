@@ -1,4 +1,3 @@
-using VelraVel.Common.Runtime.Interfaces;
 using UnityEngine;
 
 /// <summary>

@@ -1,0 +1,12 @@
+/// <summary>
+/// The wheel contact a booster needs before it pushes the bike.
+/// </summary>
+public enum MotorcycleContactPointCondition
+{
+    Any,
+    None,
+    AtLeastOneWheel,
+    BothWheels,
+    OnlyBackWheel,
+    OnlyFrontWheel
+}
