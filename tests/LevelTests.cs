@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -143,6 +144,14 @@ public class LevelTests : IDisposable
         Assert.Contains("answers unpaid", Run("click Unlock"));
         Assert.True(LevelManager.Instance.LevelCollections[1].Locked);
         Assert.Equal("level-1-3", LevelManager.Instance.CurrentLevelData.UniqueId);
+
+        var products = (UnlockLevelCollectionProductData[])typeof(SkipLevelScreen)
+            .GetField("_unlockCollectionProducts", BindingFlags.NonPublic | BindingFlags.Instance)
+            .GetValue(UnityEngine.Object.FindObjectOfType<SkipLevelScreen>());
+        products[0].SimulatePaidPurchaseForTests();
+        Run("frames 60");
+        Assert.False(LevelManager.Instance.LevelCollections[1].Locked);
+        Assert.Equal("level-2-1", LevelManager.Instance.CurrentLevelData.UniqueId);
     }
 
     [Fact]

@@ -133,14 +133,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Sets a float parameter.
-        /// </summary>
-        public void SetFloat(string name, float value)
-        {
-            _parameters[name] = value;
-        }
-
-        /// <summary>
         /// Plays the named state.
         /// </summary>
         public void Play(string stateName)

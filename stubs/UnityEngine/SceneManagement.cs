@@ -68,14 +68,6 @@ namespace UnityEngine.SceneManagement
         }
 
         /// <summary>
-        /// The active scene.
-        /// </summary>
-        public static Scene GetActiveScene()
-        {
-            return _activeScene;
-        }
-
-        /// <summary>
         /// Starts loading the scene: its progress reaches 0.9 in the next frame, and it is built
         /// (Single: after destroying the loaded scenes' objects but DontDestroyOnLoad ones) in the
         /// first later frame where allowSceneActivation is true. Loads run one after another.
