@@ -122,6 +122,9 @@ public class MenuTests : IDisposable
         CurrencyManager.Instance.AddCurrency(60);
         host.Run("click VehicleSelect");
         Assert.DoesNotContain("Cost:", host.Run("look"));
+        host.Run("click Previous");
+        Assert.Contains("Cost: $150", host.Run("look"));
+        host.Run("click Next");
 
         host.Run("click Next");
         var look = host.Run("look");
@@ -178,6 +181,16 @@ public class MenuTests : IDisposable
         host = Start();
         host.Run("click Settings");
         Assert.DoesNotContain("animator RateUs: Enabled", host.Run("look"));
+    }
+
+    [Fact]
+    public void AnUnreadableLineOrAButtonNotShownIsReportedAndSkipped()
+    {
+        var host = Start();
+        Assert.StartsWith("cannot read 'hold Nothing 3'", host.Run("hold Nothing 3"));
+        Assert.StartsWith("cannot read 'frames x'", host.Run("frames x"));
+        Assert.Equal("no button named Buy is shown\n", host.Run("click Buy").Replace("\r", ""));
+        Assert.Contains("screen MainMenuScreen", host.Run("look"));
     }
 
     [Fact]

@@ -20,6 +20,8 @@ namespace Rewired
 
         private readonly Dictionary<int, ActionState> _actions = new Dictionary<int, ActionState>();
 
+        private int _lastFrame;
+
         /// <summary>
         /// Host/test input: sets an action's value, kept until set again. A change of its button
         /// state (pressed while positive) is seen in the next frame.
@@ -102,6 +104,12 @@ namespace Rewired
 
         private ActionState GetState(int actionId)
         {
+            // A frame count that went back means the engine started again: no earlier input holds.
+            if (Time.frameCount < _lastFrame)
+            {
+                _actions.Clear();
+            }
+            _lastFrame = Time.frameCount;
             ActionState state;
             if (!_actions.TryGetValue(actionId, out state))
             {
