@@ -73,7 +73,7 @@ public static class LevelScene
         // The zone spans the start: it slows time only for a body inside it moving along its direction.
         var slowZone = Make("SlowZone");
         slowZone.transform.position = new Vector3(2, 1, 0);
-        Add<SlowMotion>(slowZone, "_collider", Add<BoxCollider>(slowZone, "_isTrigger", true, "_size", new Vector3(20, 10, 10)),
+        Add<SlowMotion>(slowZone, "_collider", Add<BoxCollider>(slowZone, "_size", new Vector3(20, 10, 10)),
             "_direction", Vector3.right, "_directionTolerance", 45, "_slowDown", 0.2f);
 
         MakeTutorial(inGame.transform, bike);
@@ -149,7 +149,7 @@ public static class LevelScene
         var riderBody = Make("RiderBody", rider.transform);
         var leanBack = Place(Make("RiderLeanBack", rider.transform), -0.2f, 0.9f);
         var leanForward = Place(Make("RiderLeanForward", rider.transform), 0.2f, 1.1f);
-        Add<BoxCollider>(riderBody, "_isTrigger", true);
+        riderBody.AddComponent<BoxCollider>();
         Add<Rigidbody>(riderBody, "_isKinematic", true);
         riderBody.AddComponent<BodyTrigger>();
         rider.AddComponent<RagdollUtility>();
@@ -207,7 +207,7 @@ public static class LevelScene
     {
         var zone = Make(name, null, tag);
         zone.transform.position = position;
-        Add<BoxCollider>(zone, "_isTrigger", true, "_size", size);
+        Add<BoxCollider>(zone, "_size", size);
         return zone.AddComponent<TriggerZone>();
     }
 

@@ -217,9 +217,6 @@ namespace UnityEngine
         [SerializeField]
         private bool _enabled = true;
 
-        [SerializeField]
-        private bool _isTrigger;
-
         /// <summary>
         /// A disabled collider takes part in no contacts.
         /// </summary>
@@ -227,15 +224,6 @@ namespace UnityEngine
         {
             get { return _enabled; }
             set { _enabled = value; }
-        }
-
-        /// <summary>
-        /// Whether it reports triggers instead of collisions.
-        /// </summary>
-        public bool isTrigger
-        {
-            get { return _isTrigger; }
-            set { _isTrigger = value; }
         }
 
         /// <summary>
