@@ -117,7 +117,8 @@ public class Host
                 return true;
             case "click":
                 if (words.Length != 2) return false;
-                var button = Find(words[1]) == null ? null : Find(words[1]).GetComponent<Button>();
+                var clicked = GameObject.Find(words[1]);
+                var button = clicked == null ? null : clicked.GetComponent<Button>();
                 if (button == null)
                 {
                     Console.WriteLine("no button named " + words[1] + " is shown");
@@ -128,18 +129,22 @@ public class Host
                 return true;
             case "enter":
             case "exit":
-                if (words.Length != 3) return false;
-                Contact(words[1], words[2], words[0] == "enter" ? "OnTriggerEnter" : "OnTriggerExit", false);
-                EngineHost.RunFrames(1);
-                return true;
             case "touch":
-                if (words.Length != 4 || !int.TryParse(words[3], out count)) return false;
+                var isTouch = words[0] == "touch";
+                count = 0;
+                if (words.Length != (isTouch ? 4 : 3) || (isTouch && !int.TryParse(words[3], out count))) return false;
+                var missing = Missing(words[1], words[2]);
+                if (missing != null)
+                {
+                    Console.WriteLine("no object named " + missing);
+                    return true;
+                }
                 for (var frame = 0; frame < count; frame++)
                 {
                     Contact(words[1], words[2], "OnCollisionStay", true);
                     EngineHost.RunFrames(1);
                 }
-                Contact(words[1], words[2], "OnCollisionExit", true);
+                Contact(words[1], words[2], isTouch ? "OnCollisionExit" : words[0] == "enter" ? "OnTriggerEnter" : "OnTriggerExit", isTouch);
                 EngineHost.RunFrames(1);
                 return true;
             case "look":
@@ -152,26 +157,26 @@ public class Host
 
     /// <summary>
     /// The physics reports that the colliders of a and b met: each side gets the message with the
-    /// other's collider, or with a collision that holds it.
+    /// other's collider, or with a collision that holds it. Disabled colliders meet nothing.
     /// </summary>
     private static void Contact(string a, string b, string message, bool asCollision)
     {
-        var first = Find(a);
-        var second = Find(b);
-        if (first == null || second == null)
+        var first = GameObject.Find(a).GetComponent<Collider>();
+        var second = GameObject.Find(b).GetComponent<Collider>();
+        if (!first.enabled || !second.enabled)
         {
-            Console.WriteLine("no object named " + (first == null ? a : b));
             return;
         }
-        var firstCollider = first.GetComponent<Collider>();
-        var secondCollider = second.GetComponent<Collider>();
-        first.SendMessage(message, asCollision ? (object)new Collision(new ContactPoint(secondCollider)) : secondCollider);
-        second.SendMessage(message, asCollision ? (object)new Collision(new ContactPoint(firstCollider)) : firstCollider);
+        first.gameObject.SendMessage(message, asCollision ? (object)new Collision(new ContactPoint(second)) : second);
+        second.gameObject.SendMessage(message, asCollision ? (object)new Collision(new ContactPoint(first)) : first);
     }
 
-    private static GameObject Find(string name)
+    /// <summary>
+    /// The name of a missing object, or null when both are there.
+    /// </summary>
+    private static string Missing(string a, string b)
     {
-        return GameObject.Find(name);
+        return GameObject.Find(a) == null ? a : GameObject.Find(b) == null ? b : null;
     }
 
     /// <summary>

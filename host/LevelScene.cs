@@ -5,6 +5,7 @@ using RootMotion.FinalIK;
 using UnityEngine;
 using VelraVel.Common.Runtime.Gui;
 using VelraVel.Common.Runtime.Utils;
+using static Build;
 
 /// <summary>
 /// The one level layout that every level's build index loads: the level's screens, the bike and
@@ -13,6 +14,8 @@ using VelraVel.Common.Runtime.Utils;
 /// </summary>
 public static class LevelScene
 {
+    private static GameObject _riderPrefab;
+
     /// <summary>
     /// Creates the level's objects with the values and listeners a scene file would hold.
     /// </summary>
@@ -116,7 +119,11 @@ public static class LevelScene
             handler.AddListener(bike.HandleOnWheelContactChanged);
             Add<CollisionDetector>(wheel.gameObject, "_isRearWheel", wheel == rear, "_onWheelContactChanged", handler);
         }
-        var character = Add<BikeCharacterController>(Make("Character", body.transform), "_characterPrefab", MakeRider(),
+        if (_riderPrefab == null)
+        {
+            _riderPrefab = MakeRider();
+        }
+        var character = Add<BikeCharacterController>(Make("Character", body.transform), "_characterPrefab", _riderPrefab,
             "_activeHipPositionWeight", hips, "_forwardHipPositionWeight", hipsFront, "_backwardHipPositionWeight", hipsBack, "_bikeController", bike);
         var sound = Add<EngineSoundEffects>(root, "_accelerationDuration", 2, "_decelerationMultiplier", 1, "_brakeDecelerationMultiplier", 2,
             "_minMaxRpm", new Vector2(1000, 8000), "_rpmFromAccelerationTimePercentage", AnimationCurve.EaseInOut(0, 0, 1, 1),
@@ -228,30 +235,5 @@ public static class LevelScene
     {
         gameObject.transform.localPosition = new Vector3(x, y, 0);
         return gameObject.transform;
-    }
-
-    private static GameObject Make(string name, Transform parent = null, string tag = null)
-    {
-        return global::Build.Make(name, parent, tag);
-    }
-
-    private static UnityEngine.UI.Button Button(string name, Transform parent, UnityEngine.Events.UnityAction onClick = null)
-    {
-        return global::Build.Button(name, parent, onClick);
-    }
-
-    private static TextField Text(string name, Transform parent, string text = "")
-    {
-        return global::Build.Text(name, parent, text);
-    }
-
-    private static T Add<T>(GameObject gameObject, params object[] fields) where T : Component
-    {
-        return global::Build.Add<T>(gameObject, fields);
-    }
-
-    private static void Set(object target, params object[] fields)
-    {
-        global::Build.Set(target, fields);
     }
 }

@@ -97,8 +97,8 @@ public class MenuTests : IDisposable
         Assert.Matches("LivesText: x0\\s+LivesTimer: [0-9:]*09:[0-9]{2}\\n", host.Run("look"));
         host.Quit();
 
-        // The clock goes on while the game is closed: the next life is now due in a second.
-        var due = DateTime.UtcNow.AddSeconds(1);
+        // The clock goes on while the game is closed: the next life is now due in three seconds.
+        var due = DateTime.UtcNow.AddSeconds(3);
         ObscuredPrefs.SetLong("date-for-next-life", due.Ticks);
         host = Start();
         host.Run("click Play");

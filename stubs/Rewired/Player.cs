@@ -20,7 +20,6 @@ namespace Rewired
 
         private readonly Dictionary<int, ActionState> _actions = new Dictionary<int, ActionState>();
 
-        private int _lastFrame;
 
         /// <summary>
         /// Host/test input: sets an action's value, kept until set again. A change of its button
@@ -102,14 +101,16 @@ namespace Rewired
             return GetAxis(ActionIds[actionName]);
         }
 
+        /// <summary>
+        /// Forgets all input, as when the game starts again.
+        /// </summary>
+        internal void Clear()
+        {
+            _actions.Clear();
+        }
+
         private ActionState GetState(int actionId)
         {
-            // A frame count that went back means the engine started again: no earlier input holds.
-            if (Time.frameCount < _lastFrame)
-            {
-                _actions.Clear();
-            }
-            _lastFrame = Time.frameCount;
             ActionState state;
             if (!_actions.TryGetValue(actionId, out state))
             {

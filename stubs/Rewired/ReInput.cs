@@ -39,6 +39,14 @@ namespace Rewired
                 }
                 return player;
             }
+
+            internal void Clear()
+            {
+                foreach (var player in _players.Values)
+                {
+                    player.Clear();
+                }
+            }
         }
     }
 }

@@ -205,15 +205,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Its object's tag.
-        /// </summary>
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
-        }
-
-        /// <summary>
         /// Whether its object's tag is this one.
         /// </summary>
         public bool CompareTag(string tag)

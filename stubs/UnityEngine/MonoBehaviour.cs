@@ -75,7 +75,6 @@ namespace UnityEngine
         internal bool Done;
         internal object Waiting;
         internal int WaitFrame;
-        internal double ResumeTime;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -89,22 +88,6 @@ namespace UnityEngine
     /// </summary>
     public sealed class WaitForFixedUpdate : YieldInstruction
     {
-    }
-
-    /// <summary>
-    /// Waits a time in scaled seconds.
-    /// </summary>
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float Seconds;
-
-        /// <summary>
-        /// Waits seconds of game time.
-        /// </summary>
-        public WaitForSeconds(float seconds)
-        {
-            Seconds = seconds;
-        }
     }
 
     /// <summary>
@@ -194,30 +177,6 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return _predicate(); }
-        }
-    }
-
-    /// <summary>
-    /// Waits until the predicate is true.
-    /// </summary>
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        /// <summary>
-        /// Waits until predicate returns true.
-        /// </summary>
-        public WaitUntil(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        /// <summary>
-        /// See the class.
-        /// </summary>
-        public override bool keepWaiting
-        {
-            get { return !_predicate(); }
         }
     }
 }

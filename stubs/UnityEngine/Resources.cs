@@ -35,7 +35,7 @@ namespace UnityEngine
 
         /// <summary>
         /// The registered prefab at path; else the asset read from Resources/&lt;path&gt;.json (an
-        /// abstract type is made as its subclass named like the file, spaces left out); else a blank
+        /// abstract type is made as its subclass named like the file); else a blank
         /// Texture or Material named after the path; else null.
         /// </summary>
         public static Object Load(string path, Type systemTypeInstance)
@@ -59,9 +59,7 @@ namespace UnityEngine
             var type = systemTypeInstance;
             if (type.IsAbstract)
             {
-                var candidates = Engine.EngineAssemblies().SelectMany(a => a.GetTypes())
-                    .Where(t => !t.IsAbstract && type.IsAssignableFrom(t)).ToArray();
-                type = candidates.FirstOrDefault(t => t.Name == name.Replace(" ", string.Empty)) ?? candidates.Single();
+                type = Engine.EngineAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == name && type.IsAssignableFrom(t));
             }
             asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Engine.NewInstance(type);
             asset.name = name;

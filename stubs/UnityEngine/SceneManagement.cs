@@ -74,7 +74,7 @@ namespace UnityEngine.SceneManagement
         /// </summary>
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            if (!IsRegistered(sceneBuildIndex))
+            if (!Builders.ContainsKey(sceneBuildIndex))
             {
                 Debug.LogError("Scene with build index " + sceneBuildIndex + " is not registered");
                 return null;
@@ -82,11 +82,6 @@ namespace UnityEngine.SceneManagement
             var operation = new AsyncOperation();
             Loads.Add((operation, sceneBuildIndex, mode));
             return operation;
-        }
-
-        internal static bool IsRegistered(int buildIndex)
-        {
-            return Builders.ContainsKey(buildIndex);
         }
 
         internal static void Register(int buildIndex, string name, Action build)

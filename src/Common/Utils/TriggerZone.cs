@@ -13,7 +13,7 @@ namespace VelraVel.Common.Runtime.Utils
         private Collider _collider;
 
         /// <summary>
-        /// Raised when a collider enters the zone while its collider is enabled.
+        /// Raised when a collider enters the zone.
         /// </summary>
         public TriggerEventHandler OnTriggerEntered { get { return _onTriggerEntered; } }
 
@@ -48,12 +48,6 @@ namespace VelraVel.Common.Runtime.Utils
 
         private void OnTriggerEnter(Collider otherCollider)
         {
-            // A disabled collider reports no contacts.
-            if (Collider != null && !Collider.enabled)
-            {
-                return;
-            }
-
             _onTriggerEntered.Invoke(this, otherCollider);
         }
     }
