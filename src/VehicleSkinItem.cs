@@ -11,6 +11,7 @@ public class VehicleSkinItem
     [SerializeField] private string _uniqueId;
     [SerializeField] private int _cost;
     [SerializeField] private Texture _skin;
+
     /// <summary>
     /// The lock state until a saved one exists.
     /// </summary>

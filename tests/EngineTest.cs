@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public abstract class EngineTest : IDisposable
 {
-    private readonly string _prefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+    protected readonly string _prefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 
     protected EngineTest()
     {

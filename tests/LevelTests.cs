@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -9,9 +7,8 @@ using Xunit;
 /// <summary>
 /// The level's jobs, played from the menu's Play button through the host's commands.
 /// </summary>
-public class LevelTests : IDisposable
+public class LevelTests : EngineTest
 {
-    private readonly string _prefsPath = Path.Combine(Path.GetTempPath(), "level-" + Guid.NewGuid() + ".json");
     private readonly Host _host;
 
     public LevelTests()
@@ -20,25 +17,14 @@ public class LevelTests : IDisposable
         Run("click Play", "frames 60");
     }
 
-    public void Dispose()
-    {
-        _host.Quit();
-        File.Delete(_prefsPath);
-    }
-
     private string Run(params string[] lines)
     {
         return string.Concat(lines.Select(_host.Run));
     }
 
-    private static GameObject Find(string name)
-    {
-        return GameObject.Find(name);
-    }
-
     private static Rigidbody Body
     {
-        get { return Find("TrialsBike_Body").GetComponent<Rigidbody>(); }
+        get { return GameObject.Find("TrialsBike_Body").GetComponent<Rigidbody>(); }
     }
 
     [Fact]
@@ -51,16 +37,16 @@ public class LevelTests : IDisposable
         Assert.Contains("PostEvent Engine_Running", log);
         Assert.Contains("screen Stats", log);
         Assert.DoesNotContain("Time: 0:00.00", log);
-        Assert.True(Find("RearWheel").GetComponent<Rigidbody>().angularVelocity.z < -10);
-        Assert.NotEqual(Quaternion.identity, Find("RearWheel").transform.rotation);
+        Assert.True(GameObject.Find("RearWheel").GetComponent<Rigidbody>().angularVelocity.z < -10);
+        Assert.NotEqual(Quaternion.identity, GameObject.Find("RearWheel").transform.rotation);
     }
 
     [Fact]
     public void CrashShowsCrashedAndRespawnReturnsToTheLastCheckpoint()
     {
         Run("hold Throttle 10", "enter TrialsBike_Body CheckpointUpper", "enter TrialsBike_Body CheckpointLower", "touch Crate Conveyor 10");
-        var target = Find("UpperSpawn").transform.position;
-        Assert.True(Find("Crate").transform.position.x > 33);
+        var target = GameObject.Find("UpperSpawn").transform.position;
+        Assert.True(GameObject.Find("Crate").transform.position.x > 33);
 
         var crash = Run("enter RiderBody Ground", "frames 30", "look");
         var respawn = Run("press Respawn", "frames 30", "look");
@@ -69,11 +55,11 @@ public class LevelTests : IDisposable
         Assert.Contains("screen Crashed", crash);
         Assert.DoesNotContain("screen Crashed", respawn);
         Assert.Contains("screen InGame", respawn);
-        var bike = Find("TrialsBike").transform.position;
+        var bike = GameObject.Find("TrialsBike").transform.position;
         Assert.Equal(target.x, bike.x, 3);
         Assert.Equal(target.y, bike.y, 3);
-        Assert.Equal(32f, Find("Crate").transform.position.x, 3);
-        Assert.NotNull(Find("RiderBody"));
+        Assert.Equal(32f, GameObject.Find("Crate").transform.position.x, 3);
+        Assert.NotNull(GameObject.Find("RiderBody"));
     }
 
     [Fact]
@@ -130,7 +116,7 @@ public class LevelTests : IDisposable
     {
         Run("hold Throttle 10", "enter TrialsBike_Body Finish", "frames 30", "click Replay", "frames 60", "press Cancel", "frames 20", "click Skip", "frames 60");
         Assert.Equal("level-1-2", LevelManager.Instance.CurrentLevelData.UniqueId);
-        Assert.NotNull(Find("TrialsBike"));
+        Assert.NotNull(GameObject.Find("TrialsBike"));
 
         var prompt = Run("press Cancel", "frames 20", "click Skip", "look");
         Assert.Contains("screen SkipLevel", prompt);
@@ -174,7 +160,7 @@ public class LevelTests : IDisposable
         Assert.Equal(new Vector3(16, 12, 0), Body.velocity);
         Run("touch TrialsBike_Body Conveyor 5");
         Assert.True(Body.velocity.x > 16.4f);
-        Assert.True(Find("Conveyor").GetComponent<Renderer>().materials[0].GetTextureOffset("_MainTex").x > 0);
+        Assert.True(GameObject.Find("Conveyor").GetComponent<Renderer>().materials[0].GetTextureOffset("_MainTex").x > 0);
 
         Run("enter TrialsBike_Body SlowZone");
         Assert.InRange(Time.timeScale, 0.2f, 0.9f);
@@ -185,7 +171,7 @@ public class LevelTests : IDisposable
     [Fact]
     public void TutorialZonesWaitForThrottleAndForceLeaningBack()
     {
-        var pulse = Find("ThrottlePulse").transform;
+        var pulse = GameObject.Find("ThrottlePulse").transform;
         Run("enter TrialsBike_Body TutorialThrottle", "frames 20");
         Assert.Equal(0f, Time.timeScale);
         Assert.True(pulse.localScale.x > 1.01f);
@@ -204,14 +190,14 @@ public class LevelTests : IDisposable
     [Fact]
     public void CameraAndSceneryFollowTheBike()
     {
-        var horizonY = Find("Horizon").transform.position.y;
+        var horizonY = GameObject.Find("Horizon").transform.position.y;
         Run("enter TrialsBike_Body BoostRamp", "frames 60");
 
         var body = Body.transform.position;
-        var camera = Find("MainCamera").transform.position;
+        var camera = GameObject.Find("MainCamera").transform.position;
         Assert.InRange(camera.x, body.x - 3, body.x);
-        Assert.True(body == Find("Shadow").transform.position);
-        Assert.Equal(horizonY, Find("Horizon").transform.position.y);
-        Assert.InRange(Find("Sky").transform.position.x, camera.x - 0.5f, camera.x);
+        Assert.True(body == GameObject.Find("Shadow").transform.position);
+        Assert.Equal(horizonY, GameObject.Find("Horizon").transform.position.y);
+        Assert.InRange(GameObject.Find("Sky").transform.position.x, camera.x - 0.5f, camera.x);
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Threading;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
@@ -10,16 +9,8 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// The menu's jobs, played through the host's commands.
 /// </summary>
-public class MenuTests : IDisposable
+public class MenuTests : EngineTest
 {
-    private readonly string _prefsPath = Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid() + ".json");
-
-    public void Dispose()
-    {
-        EngineHost.Reset(null);
-        File.Delete(_prefsPath);
-    }
-
     private Host Start()
     {
         return new Host(_prefsPath, out _);

@@ -101,7 +101,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Adds a component; on an active object its Awake and OnEnable run at once.
+        /// Adds a component; on an active object its Awake and OnEnable run at once (during a scene
+        /// build or an Instantiate, once that ends).
         /// </summary>
         public T AddComponent<T>() where T : Component
         {

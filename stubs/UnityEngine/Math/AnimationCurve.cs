@@ -1,19 +1,35 @@
-// Stand-in for the Unity engine's AnimationCurve and Keyframe: a working curve of keys with smooth (Hermite) segments.
+// Stand-in for the Unity engine's AnimationCurve and Keyframe: a working curve of keys with smooth
+// (Hermite) segments.
 namespace UnityEngine
 {
-    /// <summary>One key of a curve: a value at a time, with its in and out slopes.</summary>
+    /// <summary>
+    /// One key of a curve: a value at a time, with its in and out slopes.
+    /// </summary>
     public struct Keyframe
     {
-        /// <summary>Time of the key.</summary>
+        /// <summary>
+        /// Time of the key.
+        /// </summary>
         public float time;
-        /// <summary>Value at that time.</summary>
+
+        /// <summary>
+        /// Value at that time.
+        /// </summary>
         public float value;
-        /// <summary>Slope arriving at the key.</summary>
+
+        /// <summary>
+        /// Slope arriving at the key.
+        /// </summary>
         public float inTangent;
-        /// <summary>Slope leaving the key.</summary>
+
+        /// <summary>
+        /// Slope leaving the key.
+        /// </summary>
         public float outTangent;
 
-        /// <summary>Makes a key with the given slopes.</summary>
+        /// <summary>
+        /// Makes a key with the given slopes.
+        /// </summary>
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time;
@@ -23,24 +39,32 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A curve through keys, held flat before the first and after the last.</summary>
+    /// <summary>
+    /// A curve through keys, held flat before the first and after the last.
+    /// </summary>
     public class AnimationCurve
     {
         private readonly Keyframe[] _keys;
 
-        /// <summary>Makes a curve through the keys (in time order).</summary>
+        /// <summary>
+        /// Makes a curve through the keys (in time order).
+        /// </summary>
         public AnimationCurve(params Keyframe[] keys)
         {
             _keys = keys;
         }
 
-        /// <summary>A curve easing from valueStart at timeStart to valueEnd at timeEnd, flat at both ends.</summary>
+        /// <summary>
+        /// A curve easing from valueStart at timeStart to valueEnd at timeEnd, flat at both ends.
+        /// </summary>
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
 
-        /// <summary>The curve's value at a time (0 when it has no keys).</summary>
+        /// <summary>
+        /// The curve's value at a time (0 when it has no keys).
+        /// </summary>
         public float Evaluate(float time)
         {
             if (_keys.Length == 0)

@@ -1,19 +1,35 @@
-// Stand-in for the Unity engine's Color and Color32: plain colour values, as the game's scripts use them.
+// Stand-in for the Unity engine's Color and Color32: plain colour values, as the game's scripts use
+// them.
 namespace UnityEngine
 {
-    /// <summary>An RGBA colour with components in 0..1.</summary>
+    /// <summary>
+    /// An RGBA colour with components in 0..1.
+    /// </summary>
     public struct Color
     {
-        /// <summary>Red.</summary>
+        /// <summary>
+        /// Red.
+        /// </summary>
         public float r;
-        /// <summary>Green.</summary>
+
+        /// <summary>
+        /// Green.
+        /// </summary>
         public float g;
-        /// <summary>Blue.</summary>
+
+        /// <summary>
+        /// Blue.
+        /// </summary>
         public float b;
-        /// <summary>Alpha.</summary>
+
+        /// <summary>
+        /// Alpha.
+        /// </summary>
         public float a;
 
-        /// <summary>Makes a colour from its components.</summary>
+        /// <summary>
+        /// Makes a colour from its components.
+        /// </summary>
         public Color(float r, float g, float b, float a)
         {
             this.r = r;
@@ -23,19 +39,34 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>An RGBA colour with byte components, as meshes store per vertex.</summary>
+    /// <summary>
+    /// An RGBA colour with byte components, as meshes store per vertex.
+    /// </summary>
     public struct Color32
     {
-        /// <summary>Red.</summary>
+        /// <summary>
+        /// Red.
+        /// </summary>
         public byte r;
-        /// <summary>Green.</summary>
+
+        /// <summary>
+        /// Green.
+        /// </summary>
         public byte g;
-        /// <summary>Blue.</summary>
+
+        /// <summary>
+        /// Blue.
+        /// </summary>
         public byte b;
-        /// <summary>Alpha.</summary>
+
+        /// <summary>
+        /// Alpha.
+        /// </summary>
         public byte a;
 
-        /// <summary>Makes a colour from its components.</summary>
+        /// <summary>
+        /// Makes a colour from its components.
+        /// </summary>
         public Color32(byte r, byte g, byte b, byte a)
         {
             this.r = r;

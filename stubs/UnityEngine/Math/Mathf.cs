@@ -1,31 +1,45 @@
-// Stand-in for the Unity engine's Mathf and Random: working float maths (with a real gradient noise) for the game's scripts.
+// Stand-in for the Unity engine's Mathf and Random: working float maths (with a real gradient
+// noise) for the game's scripts.
 using System;
 
 namespace UnityEngine
 {
-    /// <summary>Float maths helpers.</summary>
+    /// <summary>
+    /// Float maths helpers.
+    /// </summary>
     public static class Mathf
     {
-        /// <summary>Degrees to radians factor.</summary>
+        /// <summary>
+        /// Degrees to radians factor.
+        /// </summary>
         public const float Deg2Rad = (float)(Math.PI / 180.0);
-        /// <summary>Radians to degrees factor.</summary>
+
+        /// <summary>
+        /// Radians to degrees factor.
+        /// </summary>
         public const float Rad2Deg = (float)(180.0 / Math.PI);
 
         private static readonly int[] _permutation = MakePermutation();
 
-        /// <summary>Cosine of an angle in radians.</summary>
+        /// <summary>
+        /// Cosine of an angle in radians.
+        /// </summary>
         public static float Cos(float f)
         {
             return (float)Math.Cos(f);
         }
 
-        /// <summary>The smaller of two values.</summary>
+        /// <summary>
+        /// The smaller of two values.
+        /// </summary>
         public static float Min(float a, float b)
         {
             return a < b ? a : b;
         }
 
-        /// <summary>The largest of the values (0 when there are none).</summary>
+        /// <summary>
+        /// The largest of the values (0 when there are none).
+        /// </summary>
         public static float Max(params float[] values)
         {
             float max = values.Length > 0 ? values[0] : 0f;
@@ -36,25 +50,33 @@ namespace UnityEngine
             return max;
         }
 
-        /// <summary>Value held within min..max.</summary>
+        /// <summary>
+        /// Value held within min..max.
+        /// </summary>
         public static float Clamp(float value, float min, float max)
         {
             return value < min ? min : value > max ? max : value;
         }
 
-        /// <summary>Value held within 0..1.</summary>
+        /// <summary>
+        /// Value held within 0..1.
+        /// </summary>
         public static float Clamp01(float value)
         {
             return Clamp(value, 0f, 1f);
         }
 
-        /// <summary>Linear interpolation, t clamped to 0..1.</summary>
+        /// <summary>
+        /// Linear interpolation, t clamped to 0..1.
+        /// </summary>
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * Clamp01(t);
         }
 
-        /// <summary>Interpolates angles in degrees along the shorter way round, t clamped to 0..1.</summary>
+        /// <summary>
+        /// Interpolates angles in degrees along the shorter way round, t clamped to 0..1.
+        /// </summary>
         public static float LerpAngle(float a, float b, float t)
         {
             float delta = (b - a) % 360f;
@@ -62,7 +84,9 @@ namespace UnityEngine
             return a + (delta > 180f ? delta - 360f : delta) * Clamp01(t);
         }
 
-        /// <summary>2D gradient noise: smooth, repeatable, roughly 0..1; equal inputs give equal outputs.</summary>
+        /// <summary>
+        /// 2D gradient noise: smooth, repeatable, roughly 0..1; equal inputs give equal outputs.
+        /// </summary>
         public static float PerlinNoise(float x, float y)
         {
             int ix = (int)Math.Floor(x);
@@ -107,12 +131,16 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Random numbers (a fixed seed, so runs repeat).</summary>
+    /// <summary>
+    /// Random numbers (a fixed seed, so runs repeat).
+    /// </summary>
     public static class Random
     {
         private static readonly System.Random _random = new System.Random(0);
 
-        /// <summary>A random float between min and max.</summary>
+        /// <summary>
+        /// A random float between min and max.
+        /// </summary>
         public static float Range(float min, float max)
         {
             return min + (max - min) * (float)_random.NextDouble();

@@ -1,21 +1,37 @@
-// Stand-in for the Unity engine's Quaternion: a working rotation with only the members the game and the engine stand-in use.
+// Stand-in for the Unity engine's Quaternion: a working rotation with only the members the game and
+// the engine stand-in use.
 using System;
 
 namespace UnityEngine
 {
-    /// <summary>A unit quaternion rotation. Euler angles follow Unity: applied Z, then X, then Y.</summary>
+    /// <summary>
+    /// A unit quaternion rotation. Euler angles follow Unity: applied Z, then X, then Y.
+    /// </summary>
     public struct Quaternion
     {
-        /// <summary>X component.</summary>
+        /// <summary>
+        /// X component.
+        /// </summary>
         public float x;
-        /// <summary>Y component.</summary>
+
+        /// <summary>
+        /// Y component.
+        /// </summary>
         public float y;
-        /// <summary>Z component.</summary>
+
+        /// <summary>
+        /// Z component.
+        /// </summary>
         public float z;
-        /// <summary>W (scalar) component.</summary>
+
+        /// <summary>
+        /// W (scalar) component.
+        /// </summary>
         public float w;
 
-        /// <summary>Makes a quaternion from its components.</summary>
+        /// <summary>
+        /// Makes a quaternion from its components.
+        /// </summary>
         public Quaternion(float x, float y, float z, float w)
         {
             this.x = x;
@@ -24,10 +40,14 @@ namespace UnityEngine
             this.w = w;
         }
 
-        /// <summary>No rotation.</summary>
+        /// <summary>
+        /// No rotation.
+        /// </summary>
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-        /// <summary>The rotation as Euler angles in degrees, each in 0..360 (Z, then X, then Y).</summary>
+        /// <summary>
+        /// The rotation as Euler angles in degrees, each in 0..360 (Z, then X, then Y).
+        /// </summary>
         public Vector3 eulerAngles
         {
             get
@@ -52,7 +72,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A rotation of angle degrees around axis.</summary>
+        /// <summary>
+        /// A rotation of angle degrees around axis.
+        /// </summary>
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 n = axis.normalized;
@@ -61,19 +83,25 @@ namespace UnityEngine
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
         }
 
-        /// <summary>Rotates z degrees around z, then x around x, then y around y.</summary>
+        /// <summary>
+        /// Rotates z degrees around z, then x around x, then y around y.
+        /// </summary>
         public static Quaternion Euler(float x, float y, float z)
         {
             return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         }
 
-        /// <summary>The rotation that looks along forward with its up towards Vector3.up.</summary>
+        /// <summary>
+        /// The rotation that looks along forward with its up towards Vector3.up.
+        /// </summary>
         public static Quaternion LookRotation(Vector3 forward)
         {
             return LookRotation(forward, Vector3.up);
         }
 
-        /// <summary>The rotation that looks along forward with its up towards upwards.</summary>
+        /// <summary>
+        /// The rotation that looks along forward with its up towards upwards.
+        /// </summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
@@ -109,13 +137,17 @@ namespace UnityEngine
             return new Quaternion((f.x + r.z) / t, (f.y + u.z) / t, 0.25f * t, (r.y - u.x) / t);
         }
 
-        /// <summary>The opposite rotation.</summary>
+        /// <summary>
+        /// The opposite rotation.
+        /// </summary>
         public static Quaternion Inverse(Quaternion q)
         {
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
         }
 
-        /// <summary>Normalized linear interpolation along the shorter way, t clamped to 0..1.</summary>
+        /// <summary>
+        /// Normalized linear interpolation along the shorter way, t clamped to 0..1.
+        /// </summary>
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp01(t);
@@ -124,7 +156,9 @@ namespace UnityEngine
                 a.z + (sign * b.z - a.z) * t, a.w + (sign * b.w - a.w) * t));
         }
 
-        /// <summary>Spherical interpolation along the shorter way, t clamped to 0..1.</summary>
+        /// <summary>
+        /// Spherical interpolation along the shorter way, t clamped to 0..1.
+        /// </summary>
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp01(t);
@@ -141,7 +175,9 @@ namespace UnityEngine
             return new Quaternion(wa * a.x + wb * b.x, wa * a.y + wb * b.y, wa * a.z + wb * b.z, wa * a.w + wb * b.w);
         }
 
-        /// <summary>Applies rhs first, then lhs.</summary>
+        /// <summary>
+        /// Applies rhs first, then lhs.
+        /// </summary>
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
         {
             return new Quaternion(
@@ -151,7 +187,9 @@ namespace UnityEngine
                 lhs.w * rhs.w - lhs.x * rhs.x - lhs.y * rhs.y - lhs.z * rhs.z);
         }
 
-        /// <summary>Rotates the point.</summary>
+        /// <summary>
+        /// Rotates the point.
+        /// </summary>
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
             // v + 2w(q x v) + 2 q x (q x v)
