@@ -81,6 +81,9 @@ public class LevelTests : EngineTest
         Assert.True(level.CurrentTime < firstTime);
         Assert.Equal(level.CurrentTime, level.BestTime);
         Assert.Contains("BestTime: " + FindText(second, "CurrentTime"), second);
+
+        Assert.Contains("loading scene 3", Run("click Next", "frames 60"));
+        Assert.Equal("level-1-2", LevelManager.Instance.CurrentLevelData.UniqueId);
     }
 
     private static string FindText(string look, string name)
