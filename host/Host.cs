@@ -180,8 +180,9 @@ public class Host
     }
 
     /// <summary>
-    /// Prints what a player would see: the screens shown with their texts, and the animator flags
-    /// that drive what shows.
+    /// Prints what a player would see: the screens shown with their texts, the animator flags
+    /// that drive what shows, the popups shown, and in a level where the bike and camera are and
+    /// how fast time runs.
     /// </summary>
     private static void Look()
     {
@@ -197,6 +198,19 @@ public class Host
         {
             var flags = new[] { "Locked", "Enabled", "DropDown" }.Where(animator.GetBool);
             Console.WriteLine("animator " + animator.name + ": " + string.Join(" ", flags));
+        }
+        foreach (var popup in Object.FindObjectsOfType<Popup>())
+        {
+            Console.WriteLine("popup " + popup.name);
+        }
+        var body = GameObject.Find("TrialsBike_Body");
+        var camera = GameObject.Find("MainCamera");
+        if (body != null && camera != null)
+        {
+            var bike = body.transform;
+            var view = camera.transform.position;
+            Console.WriteLine(FormattableString.Invariant(
+                $"bike {bike.position.x:0.00} {bike.position.y:0.00} turn {bike.eulerAngles.z:0.00}, camera {view.x:0.00} {view.y:0.00}, timeScale {Time.timeScale:0.00}"));
         }
     }
 

@@ -19,6 +19,7 @@ public static class MenuScene
         var menu = B.Make("Menu");
         B.Add<HideNextLevelAd>(menu);
         B.Add<DontDestroy>(B.Make("Persistent"));
+        B.Add<AudioManager>(B.Make("AudioManager"));
         var menuCamera = B.Add<CameraPathAnimator>(B.Make("MenuCamera"), "_playFrames", 10);
         var garageCamera = B.Add<CameraPathAnimator>(B.Make("GarageCamera"), "_playFrames", 10);
         var cameraHelper = B.Add<CameraPathHelper>(garageCamera.gameObject, "_cameraPathAnimator", garageCamera);

@@ -44,7 +44,7 @@ public class LevelTests : EngineTest
     [Fact]
     public void CrashShowsCrashedAndRespawnReturnsToTheLastCheckpoint()
     {
-        Run("hold Throttle 10", "enter TrialsBike_Body CheckpointUpper", "enter TrialsBike_Body CheckpointLower", "touch Crate Conveyor 10");
+        Run("hold Throttle 10", "enter TrialsBike_Body CheckpointUpper", "enter TrialsBike_Body CheckpointLower", "enter TrialsBike_Body BoostRamp", "touch Crate Conveyor 10");
         var target = GameObject.Find("UpperSpawn").transform.position;
         Assert.True(GameObject.Find("Crate").transform.position.x > 33);
 
@@ -58,6 +58,7 @@ public class LevelTests : EngineTest
         var bike = GameObject.Find("TrialsBike").transform.position;
         Assert.Equal(target.x, bike.x, 3);
         Assert.Equal(target.y, bike.y, 3);
+        Assert.Equal(Vector3.zero, Body.velocity);
         Assert.Equal(32f, GameObject.Find("Crate").transform.position.x, 3);
         Assert.NotNull(GameObject.Find("RiderBody"));
     }

@@ -32,6 +32,7 @@ public class MenuTests : EngineTest
         string boot;
         var host = new Host(_prefsPath, out boot);
         Assert.Contains("loading scene 0", boot);
+        Assert.Contains("Start_Music", boot);
         var look = host.Run("look");
         Assert.Contains("screen MainMenuScreen", look);
         Assert.Contains("LivesText: x5", look);
@@ -144,10 +145,11 @@ public class MenuTests : EngineTest
         Assert.Contains("Wwise: SetState Audio_State = OFF", host.Run("click Sound"));
         Assert.Contains("Wwise: SetState Menu_Theme = Night", host.Run("click NightTheme"));
 
-        host = Start();
-        var settings = host.Run("click Settings");
-        Assert.Contains("Music_State = OFF", settings);
-        Assert.Contains("Audio_State = OFF", settings);
+        string boot;
+        host = new Host(_prefsPath, out boot);
+        Assert.Contains("Music_State = OFF", boot);
+        Assert.Contains("Audio_State = OFF", boot);
+        host.Run("click Settings");
         Assert.Contains("animator Music: \n", host.Run("look"));
     }
 

@@ -91,12 +91,20 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A kinematic body is not moved by its velocity.
+        /// A kinematic body is not moved by its velocity; making it kinematic stops it.
         /// </summary>
         public bool isKinematic
         {
             get { return _isKinematic; }
-            set { _isKinematic = value; }
+            set
+            {
+                _isKinematic = value;
+                if (value)
+                {
+                    velocity = Vector3.zero;
+                    angularVelocity = Vector3.zero;
+                }
+            }
         }
 
         /// <summary>
