@@ -97,13 +97,15 @@ public static class LevelScene
     }
 
     /// <summary>
-    /// The bike rig: controller, spawn, sound, stunts and skeleton on the root; body, wheels, hips
-    /// with their two poses, and the rider spawned from its prefab.
+    /// The bike rig, under a track object off the world origin: controller, spawn, sound, stunts and
+    /// skeleton on the root; body, wheels, hips with their two poses, and the rider placed from its
+    /// prefab.
     /// </summary>
     private static BikeController MakeBike(CameraFollow camera, CheckpointManager checkpoints)
     {
-        var root = Make("TrialsBike");
-        root.transform.position = new Vector3(0, 1, 0);
+        var track = Make("Track");
+        track.transform.position = new Vector3(0, 1, 0);
+        var root = Make("TrialsBike", track.transform);
         var body = Make("TrialsBike_Body", root.transform);
         body.AddComponent<BoxCollider>().size = new Vector3(2, 1, 0.5f);
         var hips = Place(Make("Hips", body.transform), 0, 0.8f);
@@ -123,7 +125,8 @@ public static class LevelScene
         {
             _riderPrefab = MakeRider();
         }
-        var character = Add<BikeCharacterController>(Make("Character", body.transform), "_characterPrefab", _riderPrefab,
+        var characterObject = Make("Character", body.transform);
+        var character = Add<BikeCharacterController>(characterObject, "_characterPrefab", UnityEngine.Object.Instantiate(_riderPrefab, characterObject.transform),
             "_activeHipPositionWeight", hips, "_forwardHipPositionWeight", hipsFront, "_backwardHipPositionWeight", hipsBack, "_bikeController", bike);
         var sound = Add<EngineSoundEffects>(root, "_accelerationDuration", 2, "_decelerationMultiplier", 1, "_brakeDecelerationMultiplier", 2,
             "_minMaxRpm", new Vector2(1000, 8000), "_rpmFromAccelerationTimePercentage", AnimationCurve.EaseInOut(0, 0, 1, 1),

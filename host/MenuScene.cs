@@ -65,10 +65,10 @@ public static class MenuScene
         var widget = B.Make("Lives", top);
         var livesText = B.Text("LivesText", widget.transform);
         var textMesh = livesText.GetComponent<TMP_Text>();
-        var scaleHelper = B.Add<TextMeshProScaleHelper>(livesText.gameObject, "_textMesh", textMesh);
+        B.Add<TextMeshProScaleHelper>(livesText.gameObject, "_textMesh", textMesh);
         B.Add<LivesWidget>(widget, "_livesText", livesText, "_extraLivesDelayText", B.Text("LivesTimer", widget.transform),
-            "_earnEffect", B.Add<TextMeshScaleUpdateEffect>(livesText.gameObject, "_textMesh", textMesh, "_scaleHelper", scaleHelper, "_scale", 1.5f),
-            "_spendEffect", B.Add<TextMeshScaleUpdateEffect>(livesText.gameObject, "_textMesh", textMesh, "_scaleHelper", scaleHelper, "_scale", 0.75f));
+            "_earnEffect", B.Add<TextMeshScaleUpdateEffect>(livesText.gameObject, "_scale", 1.5f),
+            "_spendEffect", B.Add<TextMeshScaleUpdateEffect>(livesText.gameObject, "_scale", 0.75f));
 
         var levelButtons = new LevelSelectContentProvider.StringGameObjectDictionary();
         var collections = ResourceSingleton<WorldSettings>.Instance.LevelCollections;
@@ -111,8 +111,8 @@ public static class MenuScene
         var rateUs = WithButton<RateUsButton>("RateUs", panel);
         B.Add<RateUsAnimator>(rateUs.gameObject, "_showPrompt", true, "_animator", rateUs.gameObject.AddComponent<Animator>(), "_showPromptBoolParam", "Enabled");
         WithButton<MoreGamesButton>("MoreGames", panel);
-        var community = B.Button("Community", panel);
-        community.onClick.AddListener(B.Add<UrlOpener>(community.gameObject, "_defaultUrl", "https://example.com/community").OpenUrl);
+        B.Add<UrlOpener>(B.Button("Community", panel).gameObject, "_defaultUrl", "https://example.com/community",
+            "_overrideForAndroid", true, "_androidUrl", "https://example.com/android-community");
 
         // Listeners on the singletons' events; as the engine does for a destroyed target, a later
         // menu's prompt takes over from this one once this scene is gone.

@@ -25,10 +25,14 @@ public class BikeCharacterController : MonoBehaviour
 
     private void Start()
     {
-        // A rider already placed under this object in the scene is linked directly; otherwise a
-        // new one is spawned from the prefab.
+        // A rider already placed under this object in the scene is linked directly, and an inactive
+        // copy of it becomes the prefab that respawns clone; otherwise a new one is spawned from the
+        // prefab.
         if (_characterPrefab.transform.parent == transform)
         {
+            _characterContainer = _characterPrefab;
+            _characterPrefab = Instantiate(_characterContainer, transform) as GameObject;
+            _characterPrefab.SetActive(false);
             _pauseAnimations = false;
             // Layer 9 is kept from colliding with layers 8 and 0 while the rider sits on the bike.
             Physics.IgnoreLayerCollision(9, 8, true);
@@ -103,6 +107,7 @@ public class BikeCharacterController : MonoBehaviour
         _characterContainer.transform.localPosition = Vector3.zero;
         _characterContainer.transform.localRotation = Quaternion.identity;
         _characterContainer.transform.localScale = Vector3.one;
+        _characterContainer.SetActive(true);
 
         LinkCharacter();
     }

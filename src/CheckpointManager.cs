@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using VelraVel.Common.Runtime.Utils;
 using UnityEngine;
@@ -94,7 +95,7 @@ public class CheckpointManager : MonoBehaviour
             {
                 var checkpointTrigger = checkpointGroup[j];
          
-                if (!checkpointTrigger.Equals(sender)) continue;
+                if (checkpointTrigger == null || !checkpointTrigger.Equals(sender)) continue;
                 
                 group = checkpointGroup;
                 index = i;
@@ -112,7 +113,7 @@ public class CheckpointManager : MonoBehaviour
         // again.
         for (int i = 0; i < group.Length; i++)
         {
-            group[i].DisableCollider();
+            if (group[i] != null) group[i].DisableCollider();
         }
         
         var currentTimeInSeconds = (float)_timer.ElapsedTime.TotalSeconds;
@@ -202,7 +203,8 @@ public class CheckpointTimes : ObscuredPersistentData<Dictionary<int, Dictionary
         if (!_initialized)
         {
             _initialized = true;
-            Data = _currentTimes;
+            // Copied, so later runs on this instance update only their own times.
+            Data = _currentTimes.ToDictionary(pair => pair.Key, pair => new Dictionary<int, float>(pair.Value));
             base.Save();
             return;
         }
@@ -218,7 +220,7 @@ public class CheckpointTimes : ObscuredPersistentData<Dictionary<int, Dictionary
             }
             else 
             {
-                Data.Add(key, _currentTimes[key]);
+                Data.Add(key, new Dictionary<int, float>(_currentTimes[key]));
             }
         }
         

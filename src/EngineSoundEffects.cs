@@ -57,6 +57,11 @@ public class EngineSoundEffects : MonoBehaviour
 
     private void OnDisable()
     {
+        if (_bikeController != null)
+        {
+            _bikeController.OnFirstInput.RemoveListener(OnFirstInput);
+        }
+
         AkSoundEngine.PostEvent(_stopStateEvent, gameObject);
     }
 

@@ -196,12 +196,18 @@ public class LevelController : ScreenController
         switch (_currentScreenIndex)
         {
             case ScreenIndex.InGame:
-                _timer.Pause();
+                if (_timer != null)
+                {
+                    _timer.Pause();
+                }
                 Time.timeScale = 0.0f;
                 ShowScreen(ScreenIndex.PauseMenu);
                 break;
             case ScreenIndex.PauseMenu:
-                _timer.Resume();
+                if (_timer != null)
+                {
+                    _timer.Resume();
+                }
                 Time.timeScale = 1.0f;
                 ShowPreviousScreen();
                 break;
@@ -256,14 +262,14 @@ public class LevelController : ScreenController
             return;
         }
 
-        AdvertManager.Instance.ShowInterstitial(false);
-
         // With no checkpoint reached, a checkpoint restart becomes a full restart.
         if (_spawnController.NumberOfChecpointActivated == 0)
         {
             RestartLevel();
             return;
         }
+
+        AdvertManager.Instance.ShowInterstitial(false);
 
         if (_timer != null)
         {

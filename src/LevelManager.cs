@@ -106,6 +106,7 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager>
         }
 
         CurrentLevelData = _pendingLifeLevel;
+        CurrentLevelCollection = GetLevelCollection(_pendingLifeLevel);
         _lastPlayedLevel = _pendingLifeLevel;
         _pendingLifeLevel = null;
 
@@ -315,11 +316,15 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager>
             }
         }
 
-        // Falls back to the first level of the first collection. This needs at least one
-        // collection that has at least one level.
-        if (CurrentLevelCollection == null || CurrentLevelData == null)
+        // Falls back to the first collection and to the first level of the chosen collection. This
+        // needs at least one collection that has at least one level.
+        if (CurrentLevelCollection == null)
         {
             CurrentLevelCollection = _worldSettings.LevelCollections[0];
+        }
+
+        if (CurrentLevelData == null)
+        {
             CurrentLevelData = CurrentLevelCollection.Levels[0];
         }
 

@@ -13,8 +13,8 @@ public class LoadMainMenu : MonoBehaviour
     private LevelManager _levelManager;
 
     /// <summary>
-    /// LevelManager must already exist at this point. No listener is removed on disable, so
-    /// enabling the object again adds another one.
+    /// LevelManager must already exist at this point. The listener is removed on disable, so
+    /// enabling the object again adds it once.
     /// </summary>
     private void OnEnable()
     {
@@ -25,6 +25,14 @@ public class LoadMainMenu : MonoBehaviour
         if (_button != null)
         {
             _button.onClick.AddListener(OnButtonCliked);
+        }
+    }
+
+    private void OnDisable()
+    {
+        if (_button != null)
+        {
+            _button.onClick.RemoveListener(OnButtonCliked);
         }
     }
 

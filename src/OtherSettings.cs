@@ -24,15 +24,18 @@ public class OtherSettings : ResourceSingleton<OtherSettings>
     [SerializeField] private string _iOSRateUsUrl;
 
     /// <summary>
-    /// Each getter returns the Android link when it is set and otherwise the default one. The iOS
-    /// fields are never read by these getters.
+    /// Each getter returns the link of the platform it runs on, Android or iOS, when it is set and
+    /// otherwise the default one.
     /// </summary>
     public static string PrivacyPolicyUrl
     {
         get
         {
-            if (!string.IsNullOrEmpty(Instance._androidPrivacyPolicyUrl))
+            if (Application.platform == RuntimePlatform.Android && !string.IsNullOrEmpty(Instance._androidPrivacyPolicyUrl))
                 return Instance._androidPrivacyPolicyUrl;
+
+            if (Application.platform == RuntimePlatform.IPhonePlayer && !string.IsNullOrEmpty(Instance._iOSPrivacyPolicyUrl))
+                return Instance._iOSPrivacyPolicyUrl;
 
             return Instance._defaultPrivacyPolicyUrl;
         }
@@ -42,8 +45,11 @@ public class OtherSettings : ResourceSingleton<OtherSettings>
     {
         get
         {
-            if (!string.IsNullOrEmpty(Instance._androidAboutUsUrl))
+            if (Application.platform == RuntimePlatform.Android && !string.IsNullOrEmpty(Instance._androidAboutUsUrl))
                 return Instance._androidAboutUsUrl;
+
+            if (Application.platform == RuntimePlatform.IPhonePlayer && !string.IsNullOrEmpty(Instance._iOSAboutUsUrl))
+                return Instance._iOSAboutUsUrl;
 
             return Instance._defaultAboutUsUrl;
         }
@@ -53,8 +59,11 @@ public class OtherSettings : ResourceSingleton<OtherSettings>
     {
         get
         {
-            if (!string.IsNullOrEmpty(Instance._androidRateUsUrl))
+            if (Application.platform == RuntimePlatform.Android && !string.IsNullOrEmpty(Instance._androidRateUsUrl))
                 return Instance._androidRateUsUrl;
+
+            if (Application.platform == RuntimePlatform.IPhonePlayer && !string.IsNullOrEmpty(Instance._iOSRateUsUrl))
+                return Instance._iOSRateUsUrl;
             
             return Instance._defaultRateUsUrl;
         }

@@ -156,12 +156,13 @@ public class ScreenController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The listener is removed only for the screen this call was waiting on.
+	/// The listener is removed from the screen that finished, even one that a later navigation
+	/// stopped waiting on.
 	/// </summary>
 	private void OnScreenFinishedTransitionOut(BaseScreen screen) {
 		_currentScreen.Show();
+		screen.OnFinishTransitionOut.RemoveListener(OnScreenFinishedTransitionOut);
 		if (_previousScreen == screen) {
-			_previousScreen.OnFinishTransitionOut.RemoveListener(OnScreenFinishedTransitionOut);
 			_previousScreen = null;
 		}
 	}

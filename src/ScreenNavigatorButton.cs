@@ -21,6 +21,11 @@ public class ScreenNavigatorButton : MonoBehaviour
 		if((bool)_button)
 			_button.onClick.AddListener(OnButtonClick);
 	}
+
+	private void OnDisable() {
+		if((bool)_button)
+			_button.onClick.RemoveListener(OnButtonClick);
+	}
 	
 	private void InitializeSerializedFields() {
 		if(_button == null)

@@ -14,6 +14,7 @@ public class SettingsScreen : BaseScreen
 	//Subscribe to the transition begin out event of other screens.
 	//Hide the settings screen when they hide.
 	private void Start() {
+		InitializeSerializedFields();
 		if(_screenController == null || _screenController.Screens == null)
 			return;
 		foreach (BaseScreen screen in _screenController.Screens.Values) {

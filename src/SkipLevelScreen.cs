@@ -21,6 +21,8 @@ public class SkipLevelScreen : BaseScreen
 	private int _unlockCost;
 	
 	private LevelData _nextLevel;
+
+	private LevelCollection _nextLevelCollection;
 	
 	private LevelManager _levelManager;
 
@@ -79,6 +81,7 @@ public class SkipLevelScreen : BaseScreen
 		if(levelCollection.LastLevel == _levelManager.CurrentLevelData)
 			levelCollection = _levelManager.GetNextLevelCollection();
 		_nextLevel = levelCollection.GetNextLevel(_levelManager.CurrentLevelData);
+		_nextLevelCollection = levelCollection;
 		// A locked collection is unlocked by purchase instead of currency; the cost text is then
 		// not set.
 		if(levelCollection.Locked)
@@ -123,7 +126,7 @@ public class SkipLevelScreen : BaseScreen
 		// The level unlocks and loads only if the spend succeeds.
 		if(SingletonMonoBehaviour<CurrencyManager>.Instance.SpendCurrency(_unlockCost))
 		{
-			_levelManager.CurrentLevelCollection.UnlockLevel(_nextLevel);
+			_nextLevelCollection.UnlockLevel(_nextLevel);
 			_levelManager.LoadLevel(_nextLevel.UniqueId);
 		}
 	}

@@ -157,6 +157,13 @@ public class SpawnController : MonoBehaviour
         {
             newPosition = args.Checkpoint.transform.position;
         }
+
+        // The checkpoint's world position is taken into the parent's space, where the start
+        // position and the skeleton's offset are.
+        if (_bikeController.transform.parent != null)
+        {
+            newPosition = _bikeController.transform.parent.InverseTransformPoint(newPosition);
+        }
         
         // Keeps the original depth so the bike stays on its track plane. The offset's z is
         // therefore always 0.

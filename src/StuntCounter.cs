@@ -91,5 +91,7 @@ public class StuntCounter : MonoBehaviour
         }
         
         _stuntCount.Save();
+        // Leaving the level destroys this counter, so it saves once and stops listening.
+        SceneManager.activeSceneChanged -= OnActiveSceneChanged;
     }
 }

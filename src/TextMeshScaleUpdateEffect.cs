@@ -31,6 +31,7 @@ public class TextMeshScaleUpdateEffect : TextUpdateEffect {
 
 	public override void UpdateText(string text) {
 
+		InitializeSerializedFields();
 		_textQueue.Enqueue(text);
 		
 		// Half the duration each way: the yoyo over 2 loops scales up and back, so _duration

@@ -199,13 +199,15 @@ public class TutorialController : MonoBehaviour
 
     private void ActivateLeanForward()
     {
+        // The panel is shown before its animator plays, since deactivation hides both.
+        if (_leanForwardPanel != null)
+        {
+            _leanForwardPanel.SetActive(true);
+        }
+
         if (_leanForwardPanelAnimator != null)
         {
             _leanForwardPanelAnimator.Play("Show");
-        }
-        else if (_leanForwardPanel != null)
-        {
-            _leanForwardPanel.SetActive(true);
         }
 
         if (_forwardTiltButtonPulse != null)
@@ -237,13 +239,15 @@ public class TutorialController : MonoBehaviour
         // Pauses the game until the player leans back.
         Time.timeScale = 0;
 
+        // The panel is shown before its animator plays, since deactivation hides both.
+        if (_leanBackwardPanel != null)
+        {
+            _leanBackwardPanel.SetActive(true);
+        }
+
         if (_leanBackwardPanelAnimator != null)
         {
             _leanBackwardPanelAnimator.Play("Show");
-        }
-        else if (_leanBackwardPanel != null)
-        {
-            _leanBackwardPanel.SetActive(true);
         }
 
         if (_backwardTiltButtonPulse != null)

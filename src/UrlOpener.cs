@@ -39,6 +39,8 @@ public class UrlOpener : MonoBehaviour
 
     private void OnEnable()
     {
+        // OnValidate and Reset run only in the editor, so a built player finds the button here.
+        OnValidate();
         if (_button != null)
         {
             // Paired with OnDisable so enabling again does not add a second listener.
@@ -56,11 +58,17 @@ public class UrlOpener : MonoBehaviour
 
     public void OpenUrl()
     {
-        // The override wins whenever its flag is set and its URL is non-empty. Otherwise the
-        // default is used.
-        if (_overrideForAndroid && !string.IsNullOrEmpty(_androidUrl))
+        // On its platform, the override wins whenever its flag is set and its URL is non-empty.
+        // Otherwise the default is used.
+        if (_overrideForAndroid && Application.platform == RuntimePlatform.Android && !string.IsNullOrEmpty(_androidUrl))
         {
             Application.OpenURL(_androidUrl);
+            return;
+        }
+
+        if (_overrideForiOS && Application.platform == RuntimePlatform.IPhonePlayer && !string.IsNullOrEmpty(_iOSUrl))
+        {
+            Application.OpenURL(_iOSUrl);
             return;
         }
 

@@ -34,6 +34,19 @@ public class VehicleSelectControls : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Start subscribes the first time; enabling again after a disable subscribes once more.
+    /// </summary>
+    private void OnEnable()
+    {
+        if (_vehicleSelectManager == null)
+        {
+            return;
+        }
+
+        _vehicleSelectManager.OnSkinSelected += InvokeSelectionEvents;
+    }
+
     private void OnDisable()
     {
         if (_vehicleSelectManager == null)

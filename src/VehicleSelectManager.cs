@@ -58,7 +58,14 @@ public class VehicleSelectManager : SingletonMonoBehaviour<VehicleSelectManager>
             }
         }
 
-        // Throws if no skin matched, so the collection must hold an unlocked skin or the saved id.
+        // A saved id that matches no skin falls back to the first unlocked one.
+        if (_selectedItem == null)
+        {
+            _selectedItem = _lastUnlockedItem;
+        }
+
+        // Throws if no skin matched and none is unlocked, so the collection must hold an unlocked
+        // skin or the saved id.
         if (!_selectedItem.Locked)
         {
             _lastUnlockedItem = _selectedItem;

@@ -44,9 +44,15 @@ public class VehicleSelectVisuals : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Unsubscribes on disable, but only Start subscribes, so re-enabling does not hook up the
-	/// event again.
+	/// Start subscribes the first time; enabling again after a disable subscribes once more.
 	/// </summary>
+	private void OnEnable() {
+		if (_vehicleSelectManager == null) {
+			return;
+		}
+		_vehicleSelectManager.OnSkinSelected += OnSkinSelected;
+	}
+
 	private void OnDisable() {
 		if (_vehicleSelectManager == null) {
 			return;

@@ -61,11 +61,16 @@ public class LevelTests : EngineTest
         Assert.Equal(Vector3.zero, Body.velocity);
         Assert.Equal(32f, GameObject.Find("Crate").transform.position.x, 3);
         Assert.NotNull(GameObject.Find("RiderBody"));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<BodyTrigger>());
     }
 
     [Fact]
     public void FinishShowsTimesAwardsTheRewardAndAFasterRunBecomesTheBest()
     {
+        // The finish group holds an unassigned slot beside its trigger.
+        var groups = (System.Array)typeof(CheckpointManager).GetField("_checkpoints", BindingFlags.NonPublic | BindingFlags.Instance)
+            .GetValue(UnityEngine.Object.FindObjectOfType<CheckpointManager>());
+        EngineHost.SetField(groups.GetValue(2), "_triggerZones", new[] { GameObject.Find("Finish").GetComponent<VelraVel.Common.Runtime.Utils.TriggerZone>(), null });
         var first = Run("hold Throttle 120", "enter TrialsBike_Body Checkpoint1", "enter TrialsBike_Body Finish", "frames 30", "look");
         var level = UnityEngine.Object.FindObjectOfType<LevelController>();
         var firstTime = level.CurrentTime;
@@ -112,6 +117,13 @@ public class LevelTests : EngineTest
         var restarted = Run("press Cancel", "frames 20", "click Restart", "look");
         Assert.Contains("screen InGame", restarted);
         Assert.Equal("0:00.00", FindText(restarted, "Time"));
+        Assert.Equal(1f, Time.timeScale);
+
+        // A level whose timer is unset pauses and resumes all the same.
+        EngineHost.SetField(UnityEngine.Object.FindObjectOfType<LevelController>(), "_timer", null);
+        Assert.Contains("screen PauseMenu", Run("press Cancel", "look"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.DoesNotContain("screen PauseMenu", Run("press Cancel", "look"));
         Assert.Equal(1f, Time.timeScale);
     }
 
@@ -176,6 +188,7 @@ public class LevelTests : EngineTest
     public void TutorialZonesWaitForThrottleAndForceLeaningBack()
     {
         var pulse = GameObject.Find("ThrottlePulse").transform;
+        var panel = GameObject.Find("LeanBackPanel");
         Run("enter TrialsBike_Body TutorialThrottle", "frames 20");
         Assert.Equal(0f, Time.timeScale);
         Assert.True(pulse.localScale.x > 1.01f);
@@ -187,6 +200,7 @@ public class LevelTests : EngineTest
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("LeanBackPanel plays Hide", Run("hold LeanBack 5"));
         Assert.Equal(0f, Time.timeScale);
+        Assert.True(panel.activeSelf);
         Run("enter TrialsBike_Body TutorialLeanBackEnd");
         Assert.Equal(1f, Time.timeScale);
     }

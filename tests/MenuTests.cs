@@ -105,6 +105,15 @@ public class MenuTests : EngineTest
         Assert.DoesNotContain("loading scene", refill);
         Assert.True(LivesTextScale > 1.05f);
         Assert.Contains("LivesText: x1", host.Run("look"));
+
+        // A level of another collection that waits for lives plays in its own collection.
+        var manager = LevelManager.Instance;
+        manager.UnlockLevelCollection(manager.LevelCollections[1]);
+        host.Run("click LevelSelect");
+        host.Run("click level-2-2");
+        LivesManager.Instance.AddLives(1);
+        Assert.Equal("level-2-2", manager.CurrentLevelData.UniqueId);
+        Assert.Same(manager.LevelCollections[1], manager.CurrentLevelCollection);
     }
 
     [Fact]
@@ -112,6 +121,8 @@ public class MenuTests : EngineTest
     {
         var host = Start();
         CurrencyManager.Instance.AddCurrency(60);
+        host.Run("click VehicleSelect");
+        host.Run("click Back");
         host.Run("click VehicleSelect");
         Assert.DoesNotContain("Cost:", host.Run("look"));
         host.Run("click Previous");
@@ -132,6 +143,10 @@ public class MenuTests : EngineTest
 
         Start();
         Assert.Equal("skin-blue", VehicleSelectManager.Instance.SelectedItem.UniqueId);
+        Assert.False(VehicleSelectManager.Instance.SelectedItem.Locked);
+
+        ObscuredPrefs.SetString("selectedskin", "skin-gone");
+        Start();
         Assert.False(VehicleSelectManager.Instance.SelectedItem.Locked);
     }
 
@@ -164,6 +179,8 @@ public class MenuTests : EngineTest
 
         host.Run("click Settings");
         Assert.Contains("animator RateUs: Enabled", host.Run("look"));
+        EngineHost.SetField(OtherSettings.Instance, "_androidRateUsUrl", "https://example.com/android-rate");
+        EngineHost.SetField(OtherSettings.Instance, "_iOSRateUsUrl", "https://example.com/ios-rate");
         Assert.Contains("open URL https://example.com/privacy", host.Run("click Privacy"));
         Assert.Contains("open URL https://example.com/about", host.Run("click MoreGames"));
         Assert.Contains("open URL https://example.com/community", host.Run("click Community"));

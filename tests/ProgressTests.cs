@@ -91,6 +91,8 @@ public class ProgressTests : EngineTest
         times.UpdateCurrentCheckpointTime(0, 0, 5f);
         times.UpdateCurrentCheckpointTime(2, 1, 30f);
         times.Save();
+        times.UpdateCurrentCheckpointTime(0, 0, 9f);
+        Assert.Equal(5f, times.GetBestTimeForCheckpointInSeconds(0, 0));
 
         var second = new CheckpointTimes("level");
         Assert.True(second.Initialized);

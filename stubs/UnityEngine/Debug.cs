@@ -51,10 +51,28 @@ namespace UnityEngine
     }
 
     /// <summary>
+    /// The platforms a player runs on, those the game tells apart.
+    /// </summary>
+    public enum RuntimePlatform
+    {
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13
+    }
+
+    /// <summary>
     /// The running application.
     /// </summary>
     public static class Application
     {
+        /// <summary>
+        /// The platform it runs on: the host runs as a Linux player.
+        /// </summary>
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.LinuxPlayer; }
+        }
+
         /// <summary>
         /// Would open the address in a browser; logs it.
         /// </summary>
