@@ -180,7 +180,6 @@ public class MenuTests : EngineTest
         host.Run("click Settings");
         Assert.Contains("animator RateUs: Enabled", host.Run("look"));
         EngineHost.SetField(OtherSettings.Instance, "_androidRateUsUrl", "https://example.com/android-rate");
-        EngineHost.SetField(OtherSettings.Instance, "_iOSRateUsUrl", "https://example.com/ios-rate");
         Assert.Contains("open URL https://example.com/privacy", host.Run("click Privacy"));
         Assert.Contains("open URL https://example.com/about", host.Run("click MoreGames"));
         Assert.Contains("open URL https://example.com/community", host.Run("click Community"));
