@@ -29,8 +29,8 @@ public class Host
         {
             EngineHost.Reset(playerPrefsPath);
             var world = ResourceSingleton<WorldSettings>.Instance;
-            EngineHost.RegisterScene((int)world.MainMenu, "MainMenu", MenuScene.Build);
-            EngineHost.RegisterScene((int)world.LoadingScene, "Loading", () => Build.Make("Loading Screen"));
+            EngineHost.RegisterScene(world.MainMenu, "MainMenu", MenuScene.Build);
+            EngineHost.RegisterScene(world.LoadingScene, "Loading", () => Build.Make("Loading Screen"));
             foreach (var level in world.LevelCollections.SelectMany(collection => collection.Levels))
             {
                 EngineHost.RegisterScene(level.BuildIndex, level.UniqueId, LevelScene.Build);
@@ -167,8 +167,8 @@ public class Host
         {
             return;
         }
-        first.gameObject.SendMessage(message, asCollision ? (object)new Collision(new ContactPoint(second)) : second);
-        second.gameObject.SendMessage(message, asCollision ? (object)new Collision(new ContactPoint(first)) : first);
+        first.gameObject.SendMessage(message, asCollision ? new Collision(new ContactPoint(second)) : second);
+        second.gameObject.SendMessage(message, asCollision ? new Collision(new ContactPoint(first)) : first);
     }
 
     /// <summary>

@@ -31,7 +31,7 @@ public class BikeCharacterController : MonoBehaviour
         if (_characterPrefab.transform.parent == transform)
         {
             _characterContainer = _characterPrefab;
-            _characterPrefab = Instantiate(_characterContainer, transform) as GameObject;
+            _characterPrefab = Instantiate(_characterContainer, transform);
             _characterPrefab.SetActive(false);
             _pauseAnimations = false;
             // Layer 9 is kept from colliding with layers 8 and 0 while the rider sits on the bike.
@@ -98,7 +98,7 @@ public class BikeCharacterController : MonoBehaviour
 
         // The prefab is spawned as a child and its local pose reset so it sits at this object's
         // origin.
-        _characterContainer = Instantiate(_characterPrefab, transform) as GameObject;
+        _characterContainer = Instantiate(_characterPrefab, transform);
         if (_characterContainer == null)
         {
             return;

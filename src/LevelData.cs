@@ -18,8 +18,8 @@ public class LevelData
 
     public int BuildIndex
     {
-        // The scene is cast to its build index, which is used for loading.
-        get { return (int)_scene; }
+        // The scene converts to its build index, which is used for loading.
+        get { return _scene; }
     }
 
     public int CostToPlay

@@ -272,7 +272,7 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager>
         }
 
         _levelAnalytics.LogReturnToMenu();
-        StartCoroutine(LoadLevelCoroutine((int)_worldSettings.MainMenu));
+        StartCoroutine(LoadLevelCoroutine(_worldSettings.MainMenu));
     }
 
     /// <summary>
@@ -439,7 +439,7 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager>
         
         _loadingLevel = true;
         yield return SceneManager.LoadSceneAsync(
-            (int)ResourceSingleton<WorldSettings>.Instance.LoadingScene,
+            ResourceSingleton<WorldSettings>.Instance.LoadingScene,
             LoadSceneMode.Additive);
 
         var ao = SceneManager.LoadSceneAsync(levelIndex);

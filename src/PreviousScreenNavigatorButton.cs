@@ -16,12 +16,12 @@ public class PreviousScreenNavigatorButton : MonoBehaviour
 		// Missing references are filled in at enable time: the button from this object, the
 		// controller from the scene.
 		InitializeSerializedFields();
-		if((bool)_button)
+		if(_button)
 			_button.onClick.AddListener(OnButtonClick);
 	}
 
 	private void OnDisable() {
-		if((bool)_button)
+		if(_button)
 			_button.onClick.RemoveListener(OnButtonClick);
 	}
 	

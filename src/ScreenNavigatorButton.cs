@@ -18,12 +18,12 @@ public class ScreenNavigatorButton : MonoBehaviour
 	
 	private void OnEnable() {
 		InitializeSerializedFields();
-		if((bool)_button)
+		if(_button)
 			_button.onClick.AddListener(OnButtonClick);
 	}
 
 	private void OnDisable() {
-		if((bool)_button)
+		if(_button)
 			_button.onClick.RemoveListener(OnButtonClick);
 	}
 	

@@ -1,7 +1,6 @@
 using VelraVel.Common.Runtime.Utils;
 using System;
 using System.Collections.Generic;
-using Object = System.Object;
 
 /// <summary>
 /// Holds the chosen bike skin, buys locked ones, and falls back to the last unlocked skin when a
@@ -26,7 +25,7 @@ public class VehicleSelectManager : SingletonMonoBehaviour<VehicleSelectManager>
 
     protected override void Initialise()
     {
-        _storeAnalytics = VelraVel.Common.Runtime.Utils.SingletonMonoBehaviour<StoreAnalytics>.Instance;
+        _storeAnalytics = SingletonMonoBehaviour<StoreAnalytics>.Instance;
         // The saved skin id is read through obscured prefs; empty means none was saved.
         var selectedSkinId = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("selectedskin", String.Empty);
 

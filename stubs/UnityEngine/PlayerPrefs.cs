@@ -78,7 +78,7 @@ namespace UnityEngine
             }
             foreach (var pair in JObject.Parse(File.ReadAllText(path)))
             {
-                _values[pair.Key] = pair.Value.Type == JTokenType.Integer ? (object)(int)pair.Value : (string)pair.Value;
+                _values[pair.Key] = pair.Value.Type == JTokenType.Integer ? (int)pair.Value : (string)pair.Value;
             }
         }
     }
