@@ -71,8 +71,6 @@ public class EngineSoundEffects : MonoBehaviour
         {
             return;
         }
-        
-        var rpm = 0f;
 
         if (_bikeController.IsAccelerating)
         {
@@ -96,7 +94,7 @@ public class EngineSoundEffects : MonoBehaviour
         var rpmPercentage = _rpmFromAccelerationTimePercentage.Evaluate(accelerationTimePercentage);
 
         // With 1000 to 8000 RPM and a curve output of 0.5 this sends 4500.
-        rpm = rpmPercentage * (_minMaxRpm.y - _minMaxRpm.x) + _minMaxRpm.x;
+        var rpm = rpmPercentage * (_minMaxRpm.y - _minMaxRpm.x) + _minMaxRpm.x;
         
         AkSoundEngine.SetRTPCValue(_rpmValueName, rpm, gameObject);
     }

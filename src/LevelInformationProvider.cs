@@ -77,7 +77,6 @@ public class LevelInformationProvider : MonoBehaviour
             return;
         }
 
-        var levelManager = LevelManager.Instance;
-        levelManager.LoadLevel(_levelId);
+        LevelManager.Instance.LoadLevel(_levelId);
     }
 }

@@ -137,8 +137,7 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager>
             return;
         }
 
-        var levelData = _levels[levelId];
-        LoadLevel(levelData);
+        LoadLevel(_levels[levelId]);
     }
 
     public void LoadCurrentLevel()
@@ -199,8 +198,7 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager>
                 _onLevelCollectionCompleted(CurrentLevelCollection);
             }
 
-            var nextLevelCollection = GetNextLevelCollection();
-            CurrentLevelCollection = nextLevelCollection;
+            CurrentLevelCollection = GetNextLevelCollection();
         }
 
         if (CurrentLevelData == null)

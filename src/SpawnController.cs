@@ -146,9 +146,8 @@ public class SpawnController : MonoBehaviour
     /// </summary>
     private void OnCheckpointReachedHandler(Component sender, CheckpointReachedEventArgs args)
     {
-        var originalPosition = _originalPosition;
         var checkpointComponent = args.Checkpoint.transform.GetComponent<Checkpoint>();
-        var newPosition = originalPosition;
+        var newPosition = _originalPosition;
         if (checkpointComponent != null && checkpointComponent.Target != null)
         {
             newPosition = checkpointComponent.Target.position;
@@ -167,8 +166,8 @@ public class SpawnController : MonoBehaviour
         
         // Keeps the original depth so the bike stays on its track plane. The offset's z is
         // therefore always 0.
-        newPosition.z = originalPosition.z;
+        newPosition.z = _originalPosition.z;
         
-        _distanceToAdd = newPosition - originalPosition;
+        _distanceToAdd = newPosition - _originalPosition;
     }
 }

@@ -28,9 +28,7 @@ public class StuntCounter : MonoBehaviour
             return;
         }
 
-        var levelData = levelManager.CurrentLevelData;
-
-        _stuntCount = new LevelStuntCount(levelData.UniqueId);
+        _stuntCount = new LevelStuntCount(levelManager.CurrentLevelData.UniqueId);
         // The save waits for the scene change, so counts reach storage only when leaving the
         // level.
         SceneManager.activeSceneChanged += OnActiveSceneChanged;
