@@ -208,9 +208,9 @@ public class Host
         if (body != null && camera != null)
         {
             var bike = body.transform;
-            var view = camera.transform.position;
+            var cameraPosition = camera.transform.position;
             Console.WriteLine(FormattableString.Invariant(
-                $"bike {bike.position.x:0.00} {bike.position.y:0.00} turn {bike.eulerAngles.z:0.00}, camera {view.x:0.00} {view.y:0.00}, timeScale {Time.timeScale:0.00}"));
+                $"bike {bike.position.x:0.00} {bike.position.y:0.00} turn {bike.eulerAngles.z:0.00}, camera {cameraPosition.x:0.00} {cameraPosition.y:0.00}, timeScale {Time.timeScale:0.00}"));
         }
     }
 

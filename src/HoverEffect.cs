@@ -71,19 +71,19 @@ public class HoverEffect : MonoBehaviour {
 			float newX = Mathf.PerlinNoise(_randomX, _randomY);
 			// PerlinNoise returns about 0 to 1, so a second sample at an offset picks the sign.
 			// Example: amplitude 2 gives an offset between -2 and 2.
-			float positive = Mathf.PerlinNoise(_randomX + 307, _randomY + 307) < 0.5f ? -1f : 1f;
-			position.x = _originalLocalPosition.x + (newX * _amplitude.x * positive); 
+			float sign = Mathf.PerlinNoise(_randomX + 307, _randomY + 307) < 0.5f ? -1f : 1f;
+			position.x = _originalLocalPosition.x + (newX * _amplitude.x * sign); 
 		}
 		if (Math.Abs(_amplitude.y) > 0.001f) {
 			// Different offsets per axis keep the axes from moving in lockstep.
 			float newY = Mathf.PerlinNoise(_randomX + 101, _randomY + 101);
-			float positive = Mathf.PerlinNoise(_randomX + 311, _randomY + 311) < 0.5f ? -1f : 1f;
-			position.y = _originalLocalPosition.y + (newY * _amplitude.y * positive);
+			float sign = Mathf.PerlinNoise(_randomX + 311, _randomY + 311) < 0.5f ? -1f : 1f;
+			position.y = _originalLocalPosition.y + (newY * _amplitude.y * sign);
 		}
 		if (Math.Abs(_amplitude.z) > 0.001f) {
 			float newZ = Mathf.PerlinNoise(_randomX + 103, _randomY + 103);
-			float positive = Mathf.PerlinNoise(_randomX + 313, _randomY + 313) < 0.5f ? -1f : 1f;
-			position.z = _originalLocalPosition.z + (newZ * _amplitude.z * positive);
+			float sign = Mathf.PerlinNoise(_randomX + 313, _randomY + 313) < 0.5f ? -1f : 1f;
+			position.z = _originalLocalPosition.z + (newZ * _amplitude.z * sign);
 		}
 		// Moving through the noise field gives nearby, related targets one after another.
 		_randomX += _perlinNoiseSpeed.x;

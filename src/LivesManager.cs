@@ -45,7 +45,7 @@ public class LivesManager : SingletonMonoBehaviour<LivesManager>
     #region Private variables
 
     // Total lives helpers
-    private static string LivesIdentifierPattern = "lives-total";
+    private static string LivesIdentifier = "lives-total";
 
     //Reference variables
     private int _totalLives;
@@ -60,7 +60,7 @@ public class LivesManager : SingletonMonoBehaviour<LivesManager>
     /// </summary>
     public static int GetCurrentLives()
     {
-        return ObscuredPrefs.GetInt(LivesIdentifierPattern, 0);
+        return ObscuredPrefs.GetInt(LivesIdentifier, 0);
     }
 
     public void AddLives(int amount)
@@ -89,7 +89,7 @@ public class LivesManager : SingletonMonoBehaviour<LivesManager>
         }
         
         // Saved after every change so a crash cannot lose the new count.
-        ObscuredPrefs.SetInt(LivesIdentifierPattern, _totalLives);
+        ObscuredPrefs.SetInt(LivesIdentifier, _totalLives);
         ObscuredPrefs.Save();
     }
 
@@ -112,7 +112,7 @@ public class LivesManager : SingletonMonoBehaviour<LivesManager>
         if (_onLivesValueChanged != null)
             _onLivesValueChanged(previousLives, _totalLives);
 
-        ObscuredPrefs.SetInt(LivesIdentifierPattern, _totalLives);
+        ObscuredPrefs.SetInt(LivesIdentifier, _totalLives);
         ObscuredPrefs.Save();
 
         return true;
@@ -133,7 +133,7 @@ public class LivesManager : SingletonMonoBehaviour<LivesManager>
         if (_onLivesValueChanged != null)
             _onLivesValueChanged(previousLives, _totalLives);
 
-        ObscuredPrefs.SetInt(LivesIdentifierPattern, _totalLives);
+        ObscuredPrefs.SetInt(LivesIdentifier, _totalLives);
         ObscuredPrefs.Save();
         
         return true;
@@ -156,7 +156,7 @@ public class LivesManager : SingletonMonoBehaviour<LivesManager>
     protected override void Initialise()
     {
         _livesSettings = ResourceSingleton<LivesSettings>.Instance;
-        _totalLives = ObscuredPrefs.GetInt(LivesIdentifierPattern, _livesSettings.InitialAmount);
+        _totalLives = ObscuredPrefs.GetInt(LivesIdentifier, _livesSettings.InitialAmount);
 
         if (_onLivesValueChanged != null)
             _onLivesValueChanged(_totalLives, _totalLives);

@@ -16,20 +16,20 @@ public class RigiFollow : MonoBehaviour {
 		switch (_followType) {
 			case FollowType.Position:
 				// Moves at up to 100 units per second.
-				float timeVariable = 100 * Time.deltaTime;
-				transform.position = Vector3.MoveTowards(transform.position, _target.position, timeVariable);
+				float step = 100 * Time.deltaTime;
+				transform.position = Vector3.MoveTowards(transform.position, _target.position, step);
 				break;
 
 			case FollowType.SmoothPosition:
 				// A fixed 0.02 units per frame, so the speed depends on frame rate.
-				timeVariable = 0.02f;
-				transform.position = Vector3.MoveTowards(transform.position, _target.position, timeVariable);
+				step = 0.02f;
+				transform.position = Vector3.MoveTowards(transform.position, _target.position, step);
 				break;
 				
 			case FollowType.Rotation:
 				// Covers 10% of the remaining angle each frame.
-				timeVariable = 0.1f;
-				transform.rotation = Quaternion.Lerp(transform.rotation, _target.rotation, timeVariable);
+				step = 0.1f;
+				transform.rotation = Quaternion.Lerp(transform.rotation, _target.rotation, step);
 				break;
 			default:
 				throw new ArgumentOutOfRangeException();
