@@ -190,9 +190,14 @@ namespace UnityEngine
             }
             var v = velocity;
             var w = angularVelocity;
-            int c = (int)_constraints;
-            velocity = v = new Vector3((c & 2) != 0 ? 0 : v.x, (c & 4) != 0 ? 0 : v.y, (c & 8) != 0 ? 0 : v.z);
-            w = new Vector3((c & 16) != 0 ? 0 : w.x, (c & 32) != 0 ? 0 : w.y, (c & 64) != 0 ? 0 : w.z);
+            velocity = v = new Vector3(
+                _constraints.HasFlag(RigidbodyConstraints.FreezePositionX) ? 0 : v.x,
+                _constraints.HasFlag(RigidbodyConstraints.FreezePositionY) ? 0 : v.y,
+                _constraints.HasFlag(RigidbodyConstraints.FreezePositionZ) ? 0 : v.z);
+            w = new Vector3(
+                _constraints.HasFlag(RigidbodyConstraints.FreezeRotationX) ? 0 : w.x,
+                _constraints.HasFlag(RigidbodyConstraints.FreezeRotationY) ? 0 : w.y,
+                _constraints.HasFlag(RigidbodyConstraints.FreezeRotationZ) ? 0 : w.z);
             angularVelocity = w = w.magnitude > _maxAngularVelocity ? w.normalized * _maxAngularVelocity : w;
             transform.position += v * step;
             if (w.magnitude > 0)
